@@ -1,0 +1,19 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.AI;
+
+/// <summary>
+/// Has no fields or logic; Start and Update are empty.
+/// </summary>
+public class Floor : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
