@@ -1,16 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AchievesAction
-{
-    Taps,
-    BuildEstate,
-    UpgradeEstate,
-    HireManager,
-    UpgradeManager,
-    ReachLevel
-}
-
 [System.Serializable]
 public class Achieves
 {

@@ -1,5 +1,3 @@
-using Sirenix.OdinInspector;
-using Sirenix.OdinInspector.Editor;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

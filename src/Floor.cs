@@ -1,6 +1,4 @@
-using DG.Tweening;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// Has no fields or logic; Start and Update are empty.
