@@ -194,6 +194,7 @@ namespace UnityEngine
             try
             {
                 copy = CloneTree(source, map);
+                copy.name = source.name + "(Clone)";
                 foreach (var pair in map.Where(p => p.Key is Component).ToList())
                     CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
                 if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
@@ -229,7 +230,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 
         static object CloneValue(object value, Dictionary<object, object> map)
         {
@@ -248,7 +249,7 @@ namespace UnityEngine
                     return newList;
             }
             var type = value.GetType();
-            if (type.IsValueType || !type.IsSerializable) return value;
+            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
             var copy = Activator.CreateInstance(type, true);
             CopyFields(value, copy, type, map);
             return copy;
