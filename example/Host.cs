@@ -21,7 +21,7 @@ public static class Host
     {
         for (string line; !Engine.quit && (line = input.ReadLine()) != null;)
             Execute(line);
-        PlayerPrefs.Save();
+        Application.Quit();
     }
 
     public static void Execute(string line)

@@ -370,19 +370,17 @@ public class HouseController : MonoBehaviour
     bool isFirst = true;
     /// <summary>
     /// Offline earnings are checked again when focus returns, except on the first focus event after
-    /// launch.
+    /// launch, and not again within 5 minutes of the last check.
     /// </summary>
     private void OnApplicationFocus(bool focus)
     {
         if (focus)
         {
-            // lastTimeFocus is set just before the comparison, so the difference is 0 and the
-            // method always returns here.
-            lastTimeFocus = Time.time;
-            if (Time.time - lastTimeFocus < 300f)//5 Minutes
+            if (!isFirst && Time.time - lastTimeFocus < 300f)//5 Minutes
             {
                 return;
             }
+            lastTimeFocus = Time.time;
 
             if (!isFirst)
             {

@@ -127,6 +127,6 @@ public class SoundController : MonoBehaviour
                 break;
         }
 
-        print("AudioSource.PlayClipAtPoint(audioClips[c], Camera.main.transform.position, volumeFX);");
+        AudioSource.PlayClipAtPoint(audioClips[c], Camera.main.transform.position, volumeFX);
     }
 }

@@ -40,7 +40,12 @@ namespace UnityEngine
             RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         // There is no browser here: the address is printed.
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
-        public static void Quit() => Engine.quit = true;
+        // The player's settings are written on the way out, as Unity does.
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            Engine.quit = true;
+        }
     }
 
     public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
