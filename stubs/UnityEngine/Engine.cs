@@ -102,6 +102,7 @@ namespace UnityEngine
             finally { building--; }
             activeScene = name;
             foreach (var go in all.Skip(first).Where(g => g.transform.parent == null).ToList()) Sync(go);
+            // The window has the focus as the scene comes up: OnApplicationFocus(true) follows its first Starts.
             focusPending = true;
         }
 

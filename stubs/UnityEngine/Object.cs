@@ -21,7 +21,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
         public override int GetHashCode() => id;
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original, Transform parent = null, bool worldPositionStays = false) where T : Object
             => Engine.Clone(original, parent, worldPositionStays);
