@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public static bool quit { get; internal set; }
         public static string activeScene { get; private set; }
-        public static IEnumerable<GameObject> Objects => all.Where(g => !g.destroyed);
+        public static IEnumerable<GameObject> Objects => all;
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
@@ -43,7 +43,7 @@ namespace UnityEngine
         {
             foreach (var go in all.ToList()) go.destroyed = true;
             all.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); keysDown.Clear();
-            now = 0; frame = 0; quit = false; pendingScene = activeScene = null;
+            now = 0; frame = 0; quit = focusPending = false; pendingScene = activeScene = null;
             Application.targetFrameRate = -1;
         }
 
