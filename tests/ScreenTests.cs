@@ -7,27 +7,20 @@ using static Play;
 
 public class ScreenTests
 {
-    static (string, object) AwaySince(int seconds) => ("lastTimeEarn", DateTime.Now.AddSeconds(-seconds).ToBinary().ToString());
+    const string LastEarn = "lastTimeEarn";
+    static string AwaySince(int seconds) => DateTime.Now.AddSeconds(-seconds).ToBinary().ToString();
 
-    [Fact]
-    public void OfflineEarningsAtLaunchAreCollected()
+    [Theory]
+    [InlineData("Collect", 1)]
+    [InlineData("CollectX3", 3)]
+    public void OfflineEarningsAtLaunchAreCollectedOrTripled(string button, ulong times)
     {
-        Veteran("0", 1, 1, AwaySince(1000));
+        Veteran("0", 1, 1, (LastEarn, AwaySince(1000)));
         Assert.Equal("离线收益", Dialog);
         Assert.Equal("280", Text("Canvas/Dialog/TotalCoins"));
         ulong coins = Coins;
-        Do("click Canvas/Dialog/Collect");
-        Assert.InRange(Coins, coins + 280, coins + 282);
-        Assert.Null(Dialog);
-    }
-
-    [Fact]
-    public void RewardDialogX3TriplesAfterTheAd()
-    {
-        Veteran("0", 1, 1, AwaySince(1000));
-        ulong coins = Coins;
-        Do("click Canvas/Dialog/CollectX3");
-        Assert.InRange(Coins, coins + 840, coins + 842);
+        Do("click Canvas/Dialog/" + button);
+        Assert.InRange(Coins, coins + 280 * times, coins + 280 * times + 2);
         Assert.Null(Dialog);
     }
 
@@ -36,12 +29,12 @@ public class ScreenTests
     {
         Veteran("0");
         Do("wait 301");
-        PlayerPrefs.SetString(AwaySince(1000).Item1, (string)AwaySince(1000).Item2);
+        PlayerPrefs.SetString(LastEarn, AwaySince(1000));
         Do("focus", "wait 0.6");
         Assert.Equal("离线收益", Dialog);
         Assert.NotEqual("0", Text("Canvas/Dialog/TotalCoins"));
         Do("click Canvas/Dialog/Collect", "wait 10");
-        PlayerPrefs.SetString(AwaySince(1000).Item1, (string)AwaySince(1000).Item2);
+        PlayerPrefs.SetString(LastEarn, AwaySince(1000));
         Do("focus", "wait 0.6");
         Assert.Null(Dialog);
     }

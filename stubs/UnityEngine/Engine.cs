@@ -126,7 +126,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            bool should = active && b.enabled && b.Alive && b.gameObject.activeInHierarchy;
+            bool should = b.enabled && b.Alive && b.gameObject.activeInHierarchy;
             if (should == b.live) return;
             b.live = should;
             Call(b, should ? "OnEnable" : "OnDisable");
