@@ -226,13 +226,16 @@ public class GameManager : MonoBehaviour
             {
                 if (Tutorials.Instance)
                 {
-                    // During the tutorial the level-up happens at once, with no 60 s wait.
+                    // During the tutorial the level-up happens at once, with no 60 s wait, and the
+                    // handler ends there.
                     if (Tutorials.Instance.tutorial2)
                     {
                         isWaitingLevelUP = false;
                         if (coroutineWaitLevelUP != null)
                             StopCoroutine(coroutineWaitLevelUP);
                         UnlockLevel();
+                        Tutorials.Instance.Tutortial(-2);
+                        return;
                     }
 
                     Tutorials.Instance.Tutortial(-2);
@@ -347,7 +350,8 @@ public class GameManager : MonoBehaviour
         uLevelP.onClick.RemoveAllListeners();
         uLevelP.onClick.AddListener(() =>
         {
-            StartCoroutine(WaitLevelUp(60));
+            isWaitingLevelUP = true;
+            coroutineWaitLevelUP = StartCoroutine(WaitLevelUp(60));
         });
     }
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 using static Play;
 
@@ -21,6 +22,26 @@ public class ProgressTests
         Assert.InRange(Coins, coins + 20000, coins + 20002);
         Do("wait 1.1");
         Assert.Equal("成就达成\n达到等级 2", Dialog);
+
+        // The next level-up in the same run waits too.
+        GameManager.Instance.AddLevelProcess(GameManager.Instance.ExperiencePoints(2));
+        Do("click Canvas/LevelProcess/LevelUp");
+        Assert.Equal("加速", Text("Canvas/LevelProcess/LevelUp/Label"));
+        Assert.Equal(2, GameManager.Instance.currentLevel);
+        Do("wait 61");
+        Assert.Equal(3, GameManager.Instance.currentLevel);
+    }
+
+    [Fact]
+    public void TutorialLevelUpIsAtOnceAndOnlyOnce()
+    {
+        Veteran("0", 1, 1, ("totalLevelProcess", "500"), ("tutorial2", 0));
+        Assert.True(Find("Canvas/Tutorials/Step3").activeSelf);
+        Do("click Canvas/LevelProcess/LevelUp");
+        Assert.Equal(2, GameManager.Instance.currentLevel);
+        Assert.Equal(1, PlayerPrefs.GetInt("tutorial2"));
+        Do("wait 61");
+        Assert.Equal(2, GameManager.Instance.currentLevel);
     }
 
     [Fact]
