@@ -48,8 +48,11 @@ public static class Host
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Frame();
                 break;
-            case "focus":
+            case "focus" when words.Length <= 2:
+                // The app stays away that many real seconds, with no frame run, as a phone pauses it.
                 Engine.Focus(false);
+                if (words.Length == 2)
+                    System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)));
                 Engine.Focus(true);
                 Engine.Frame();
                 break;
@@ -60,7 +63,7 @@ public static class Host
                 Show(words.Length > 1 ? Find(words[1]) : null);
                 break;
             default:
-                Console.WriteLine("commands: click PATH | drag FROM TO | wait SECONDS | key escape | focus | quit | show [PATH]");
+                Console.WriteLine("commands: click PATH | drag FROM TO | wait SECONDS | key escape | focus [SECONDS] | quit | show [PATH]");
                 break;
         }
     }
@@ -113,6 +116,9 @@ public static class Host
         Slider slider = go.GetComponent<Slider>();
         if (slider)
             Console.WriteLine(path + " = " + slider.value.ToString("0.00"));
+        Image image = go.GetComponent<Image>();
+        if (image && image.sprite)
+            Console.WriteLine(path + " <" + image.sprite.name + " at " + (int)Math.Round(go.transform.position.x) + ", " + (int)Math.Round(go.transform.position.y) + ">");
         Animator animator = go.GetComponent<Animator>();
         if (animator)
             Console.WriteLine(path + " (" + animator.state + ")");
