@@ -71,7 +71,7 @@ public class ProgressTests
         Veteran("20000");
         Do("click Canvas/LowerMenu/Boosters/UtilitiesBills/Upgrade");
         Assert.Equal("等级 2", Text("Canvas/LowerMenu/Boosters/UtilitiesBills/Level"));
-        Assert.Contains("[2,1,1]", UnityEngine.PlayerPrefs.GetString("levelBosster"));
+        Assert.Contains("[2,1,1]", PlayerPrefs.GetString("levelBosster"));
         Do("click Canvas/Boosters/UtilitiesBills", "wait 13", "click Canvas/Boosters/ReloadAll");
         Assert.False(Find("Canvas/Boosters/UtilitiesBills/TimeRemain").activeSelf);
         Do("click Canvas/Boosters/UtilitiesBills");
@@ -105,7 +105,7 @@ public class ProgressTests
             Do("click " + HousePath + "/GFX");
         Assert.Equal("成就达成\n10 次点击", Dialog);
         Assert.Equal("500", Text("Canvas/Dialog/TotalCoins"));
-        Assert.DoesNotContain("点击新手", UnityEngine.PlayerPrefs.GetString("achievesDatas"));
+        Assert.DoesNotContain("点击新手", PlayerPrefs.GetString("achievesDatas"));
     }
 
     [Fact]

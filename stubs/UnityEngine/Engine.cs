@@ -126,7 +126,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            bool should = b.enabled && b.Alive && b.gameObject.activeInHierarchy;
+            bool should = b.enabled && active;
             if (should == b.live) return;
             b.live = should;
             Call(b, should ? "OnEnable" : "OnDisable");

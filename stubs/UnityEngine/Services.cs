@@ -90,7 +90,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") =>
             TryGet(key, JsonValueKind.String, out var v) ? v.GetString() : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -113,16 +112,15 @@ namespace UnityEngine
         public float orthographicSize = 960;
         public static Camera main => Object.FindObjectOfType<Camera>();
 
-        // A plain orthographic mapping: the camera's position is the screen's centre.
+        // A plain orthographic mapping: the camera's position is the screen's centre, k pixels a world unit.
+        float k => Screen.height / (2 * orthographicSize);
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
-            float k = Screen.height / (2 * orthographicSize);
             var d = p - transform.position;
             return new Vector3(d.x * k + Screen.width / 2f, d.y * k + Screen.height / 2f, d.z);
         }
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            float k = Screen.height / (2 * orthographicSize);
             return transform.position + new Vector3((p.x - Screen.width / 2f) / k, (p.y - Screen.height / 2f) / k, p.z);
         }
     }
