@@ -91,9 +91,9 @@ public class Achievements : MonoBehaviour
             SoundController.Instance.PlayFX("success");
             DialogController.Instance.OpenDialog(tempString, achieves[updateId].Quantity.ToString());
 
-            // Progress is copied to the following entry. If that entry has the same action, the
+            // Progress is copied to the following entry when it tracks the same action, so the
             // next call finds it first and continues from this count.
-            if ((updateId + 1) < achieves.Count)
+            if ((updateId + 1) < achieves.Count && achieves[updateId + 1].Action == action)
             {
                 achieves[updateId + 1].Achieved = achieves[updateId].Achieved;
             }

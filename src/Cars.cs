@@ -25,8 +25,8 @@ public class Cars : MonoBehaviour
 
     void OnDisable()
     {
-        // This also stops pending destroy and bonus-reset waits, so vehicles already crossing are
-        // not removed by this script.
+        // This also stops pending destroy waits, so vehicles already crossing are not removed by
+        // this script.
         StopAllCoroutines();
         CancelInvoke();
     }
@@ -61,7 +61,8 @@ public class Cars : MonoBehaviour
 
                 GameManager.Instance.canX5Profit = false;
 
-                StartCoroutine(DelayAction(300, () =>
+                // Runs on GameManager, so disabling this object does not cancel it.
+                GameManager.Instance.StartCoroutine(DelayAction(300, () =>
                 {
                     GameManager.Instance.canX5Profit = true;
                 }));

@@ -145,6 +145,7 @@ public class DragHandle : MonoBehaviour,IBeginDragHandler, IEndDragHandler, IDra
         {
             itemAtEndParent.parent = endParent;
             endParent = null;
+            itemAtEndParent = null;
         }
     }
 

@@ -563,7 +563,8 @@ public class GameManager : MonoBehaviour
         {
             case "ReloadAll":
                 // A rewarded ad backdates all three stamps so every booster is ready. The
-                // recursive call with the default type then refreshes the countdown displays.
+                // recursive call with the default type then refreshes the countdown displays, and
+                // a bill boost still running keeps its factor.
                 AdsManager.Instance.GetReward(() =>
                {
                    PlayerPrefs.SetString("lastUtilitiesBills", System.DateTime.Now
@@ -572,7 +573,9 @@ public class GameManager : MonoBehaviour
                    .AddSeconds(-500).ToBinary() + "");
                    PlayerPrefs.SetString("lastTVAdvertisement", System.DateTime.Now
                    .AddSeconds(-500).ToBinary() + "");
+                   float bill = bossterBill;
                    Bosster();
+                   bossterBill = bill;
                });
                 break;
             case "UtilitiesBills":

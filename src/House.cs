@@ -227,7 +227,7 @@ public class House : MonoBehaviour
 
             HouseController.Instance.RefreshMenuHouse();
 
-            UpdateData(-1);
+            UpdateData(-1, dataIndex);
         }
         );
     }
@@ -247,7 +247,7 @@ public class House : MonoBehaviour
 
             HouseController.Instance.RefreshMenuHouse();
 
-            UpdateData(-1);
+            UpdateData(-1, dataIndex);
         }
     }
 

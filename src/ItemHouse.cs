@@ -198,8 +198,9 @@ public class ItemHouse : MonoBehaviour
                     {
                         UpgradeTo(1, price);
 
-                        // After a single upgrade the x10 button appears for 5 s, but only if the
-                        // player can still afford it.
+                        // After a single upgrade the x10 button appears for 5 s at ten times the
+                        // new price, but only if the player can still afford it.
+                        price10 = StringMath.Mult(NextBuildPrice(), "10");
                         if (StringMath.isBiggerEqual(GameManager.Instance.totalCoins, price10))
                         {
                             CheckX10Upgrade(price10);

@@ -103,7 +103,7 @@ public class SDKManager : MonoBehaviour {
     {
         get {
             if (!instance)
-                instance = new SDKManager();
+                instance = new GameObject("SDKManager").AddComponent<SDKManager>();
             return instance;
         }
     }
@@ -610,8 +610,8 @@ public class SDKManager : MonoBehaviour {
     public void Quit_Unity()
     {
         print("SDKQuit");
-        // Quit_UnityByType reaches this only for non-cps, non-NORMAL types; the exit goes through
-        // the activity's UQuitGame.
+        // Quit_UnityByType reaches this only for non-cps, non-NORMAL types with the bridge on; the
+        // exit goes through the activity's UQuitGame.
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -632,7 +632,7 @@ public class SDKManager : MonoBehaviour {
             Application.Quit();
             return;
         }
-        if (m_SDKType == SDKType.NORMAL) 
+        if (m_SDKType == SDKType.NORMAL || Hide)
             Application.Quit();
         else
             Quit_Unity();

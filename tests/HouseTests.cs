@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Play;
 
@@ -30,6 +31,13 @@ public class HouseTests
         Assert.Equal("暂无资源", Text("Canvas/TIP(Clone)/Text"));
         Do("wait 1.6");
         Assert.Null(Find("Canvas/TIP(Clone)"));
+
+        // The older of two houses of one type under construction finishes with its own data.
+        Veteran("0", 1, 0, Houses(new (int, int, int)[0], new[] { (-1, 0, 0), (-1, 0, 1) }));
+        Do("click Canvas/Content/Floor0(Clone)/Houses/Cell0/House(Clone)/Acc/Acceleration");
+        Assert.True(Find("Canvas/Content/Floor0(Clone)/Houses/Cell0/House(Clone)/GFX").activeSelf);
+        Assert.True(Find("Canvas/Content/Floor0(Clone)/Houses/Cell1/House(Clone)/Acc").activeSelf);
+        Assert.Equal(-1, HouseController.Instance.buidings[1].buidingDatas[1].CurrentLevel);
     }
 
     [Fact]
@@ -50,10 +58,10 @@ public class HouseTests
         Veteran("10000");
         Do("click " + Shop + "[0]/Upgrade");
         Assert.Equal(2, HouseController.Instance.buidings[0].buidingDatas[0].CurrentLevel);
-        Assert.Equal("x10\n$1,100", Text(Shop + "[0]/UpgradeX10/Text"));
+        Assert.Equal("x10\n$1,210", Text(Shop + "[0]/UpgradeX10/Text"));
         Do("click " + Shop + "[0]/UpgradeX10");
         Assert.Equal(12, HouseController.Instance.buidings[0].buidingDatas[0].CurrentLevel);
-        Assert.InRange(Coins, 8790UL, 8810UL);
+        Assert.InRange(Coins, 8680UL, 8700UL);
         Do("wait 5");
         Assert.False(Find(Shop + "[0]/UpgradeX10").activeSelf);
     }
@@ -68,6 +76,18 @@ public class HouseTests
         Assert.Equal(new Vector2(0, 1), saved.buidingDatas[0].Position);
         Do("click Canvas/MoveUI/Done");
         Assert.False(DragHandle.isActive);
+
+        // Passing over another house and letting go over no cell leaves both houses in their cells.
+        Veteran("0", 1, 0, Houses(new[] { (1, 1, 0), (1, 1, 1) }));
+        Do("click Canvas/Move");
+        DragHandle from = Find(Cell).GetComponent<DragHandle>(), over = Find(NewCell).GetComponent<DragHandle>();
+        var pointer = new PointerEventData();
+        from.OnBeginDrag(pointer);
+        over.OnPointerEnter(pointer);
+        over.OnPointerExit(pointer);
+        from.OnEndDrag(pointer);
+        Assert.NotNull(Find(HousePath));
+        Assert.NotNull(Find(NewCell + "/House(Clone)"));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,13 +55,19 @@ static class Play
             ("firstPlayKey", 1), ("tutorial1", 1), ("tutorial2", 1), ("totalCoins", coins), ("currentLevel", level),
         };
         if (houseLevel > 0)
-        {
-            var data = new BuidingData { CurrentLevel = houseLevel, Position = new Vector2(1, 0) };
-            save.Add(("buildingDatas", JsonHelper.ToJson(new[] { new Buiding { buidingDatas = new List<BuidingData> { data } } })));
-        }
+            save.Add(Houses(new[] { (houseLevel, 1, 0) }));
         save.AddRange(more);
         Launch(false, save.ToArray());
     }
+
+    /// <summary>
+    /// The saved houses, one array a building type: each house's level, floor and cell.
+    /// </summary>
+    public static (string, object) Houses(params (int level, int floor, int cell)[][] types) =>
+        ("buildingDatas", JsonHelper.ToJson(types.Select(houses => new Buiding
+        {
+            buidingDatas = houses.Select(h => new BuidingData { CurrentLevel = h.level, Position = new Vector2(h.floor, h.cell) }).ToList(),
+        }).ToArray()));
 
     public static void Do(params string[] lines)
     {

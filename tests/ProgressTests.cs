@@ -100,9 +100,14 @@ public class ProgressTests
     [Fact]
     public void TenTapsCompleteAnAchievement()
     {
-        Veteran("0");
-        for (int i = 0; i < 10; i++)
+        Veteran("5000");
+        // Building completes the next entry, which leaves the tap count alone.
+        Do("click " + Shop + "[1]/Upgrade", "click Canvas/Content/Floor1(Clone)/Houses/Cell1");
+        Assert.Equal("成就达成\n建造 1 地产", Dialog);
+        for (int i = 0; i < 9; i++)
             Do("click " + HousePath + "/GFX");
+        Assert.Equal("成就达成\n建造 1 地产", Dialog);
+        Do("click " + HousePath + "/GFX");
         Assert.Equal("成就达成\n10 次点击", Dialog);
         Assert.Equal("500", Text("Canvas/Dialog/TotalCoins"));
         Assert.DoesNotContain("点击新手", PlayerPrefs.GetString("achievesDatas"));

@@ -16,6 +16,12 @@ public class StartTests
         Assert.Equal("Game", Engine.activeScene);
         Assert.NotNull(Find("SDKManager"));
         Assert.Null(Find("LoadScence"));
+
+        // The game scene started alone, as from the editor, still gets an SDK manager for its ads.
+        Prepare(false);
+        Engine.LoadScene("Game");
+        Engine.Run(0.5f);
+        Assert.NotNull(Find("SDKManager"));
     }
 
     [Fact]

@@ -20,7 +20,7 @@ namespace Ellaro.Common
         void Update()
         {
             //朝向摄像机
-            transform.LookAt(Camera.main.transform);
+            transform.LookAt(targetCamera.transform);
             // The offset is applied after LookAt, so it rotates relative to the camera-facing
             // direction.
             transform.rotation *= Quaternion.Euler(offsetRotation);
