@@ -5,8 +5,6 @@ using static Play;
 
 public class HouseTests
 {
-    const string NewCell = "Canvas/Content/Floor1(Clone)/Houses/Cell1";
-
     [Fact]
     public void ShopRowBuildsOnAChosenCellAfterConstruction()
     {
@@ -33,10 +31,11 @@ public class HouseTests
         Assert.Null(Find("Canvas/TIP(Clone)"));
 
         // The older of two houses of one type under construction finishes with its own data.
+        const string Ground = "Canvas/Content/Floor0(Clone)/Houses/Cell";
         Veteran("0", 1, 0, Houses(new (int, int, int)[0], new[] { (-1, 0, 0), (-1, 0, 1) }));
-        Do("click Canvas/Content/Floor0(Clone)/Houses/Cell0/House(Clone)/Acc/Acceleration");
-        Assert.True(Find("Canvas/Content/Floor0(Clone)/Houses/Cell0/House(Clone)/GFX").activeSelf);
-        Assert.True(Find("Canvas/Content/Floor0(Clone)/Houses/Cell1/House(Clone)/Acc").activeSelf);
+        Do("click " + Ground + "0/House(Clone)/Acc/Acceleration");
+        Assert.True(Find(Ground + "0/House(Clone)/GFX").activeSelf);
+        Assert.True(Find(Ground + "1/House(Clone)/Acc").activeSelf);
         Assert.Equal(-1, HouseController.Instance.buidings[1].buidingDatas[1].CurrentLevel);
     }
 

@@ -17,6 +17,7 @@ static class Play
 
     public const string Shop = "Canvas/LowerMenu/Houses/ItemHouse(Clone)";
     public const string Cell = "Canvas/Content/Floor1(Clone)/Houses/Cell0";
+    public const string NewCell = "Canvas/Content/Floor1(Clone)/Houses/Cell1";
     public const string HousePath = Cell + "/House(Clone)";
 
     /// <summary>

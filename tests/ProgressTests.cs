@@ -102,7 +102,7 @@ public class ProgressTests
     {
         Veteran("5000");
         // Building completes the next entry, which leaves the tap count alone.
-        Do("click " + Shop + "[1]/Upgrade", "click Canvas/Content/Floor1(Clone)/Houses/Cell1");
+        Do("click " + Shop + "[1]/Upgrade", "click " + NewCell);
         Assert.Equal("成就达成\n建造 1 地产", Dialog);
         for (int i = 0; i < 9; i++)
             Do("click " + HousePath + "/GFX");
