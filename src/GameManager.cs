@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
 
         // This is the fraction of the current level's requirement. At level 3 with 2250 progress
         // the value is 0.5. Reaching 1 hides the slider and shows the level-up button instead.
-        float value = (float)totalLevelProcess * 1 / (float)ExperiencePoints(
+        float value = (float)totalLevelProcess / (float)ExperiencePoints(
             currentLevel);
 
         sLevelP.value = value;
@@ -411,7 +411,7 @@ public class GameManager : MonoBehaviour
         while (inTime > 0)
         {
             // Shows mm:ss. For example, 300 shows "05:00" and 61 shows "01:01".
-            time.text = ((int)inTime / 60).ToString("00") + ":" + ((float)inTime % 60).ToString("00");
+            time.text = ((int)inTime / 60).ToString("00") + ":" + (inTime % 60).ToString("00");
             inTime -= 1;
             yield return new WaitForSeconds(1f);
         }
@@ -459,7 +459,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetString("lastTimeEarn", System.DateTime.Now.ToBinary().ToString());
         }
 
-        PlayerPrefs.SetString("totalCoins", totalCoins + "");
+        PlayerPrefs.SetString("totalCoins", totalCoins);
         PlayerPrefs.Save();
 
         HouseController.Instance.RefreshMenuHouse();
@@ -481,7 +481,7 @@ public class GameManager : MonoBehaviour
         totalGems = StringMath.Add(totalGems, add + "");
         UpdateGems();
 
-        PlayerPrefs.SetString("totalGems", totalGems + "");
+        PlayerPrefs.SetString("totalGems", totalGems);
         PlayerPrefs.Save();
     }
 
@@ -883,15 +883,14 @@ public class GameManager : MonoBehaviour
     public void RateApp()
     {
         Application.OpenURL("https://play.google.com/store/apps/details?id=" + Application.identifier);
-        PlayerPrefs.SetInt("rated", (int)1);
+        PlayerPrefs.SetInt("rated", 1);
         PlayerPrefs.Save();
     }
     public string NumberToString(ulong number, bool w = true)
     {
-        ulong num = number;
         if (w)
-            return "$" + num.ToString("#,##0");
-        return num.ToString("#,##0");
+            return "$" + number.ToString("#,##0");
+        return number.ToString("#,##0");
     }
 
     public string StringToCurrentcy(string c, bool w = true)

@@ -39,10 +39,10 @@ public class House : MonoBehaviour
 
         // Instantiates the "Vedio" prefab under the acceleration button and places it to the right
         // of the label, drawn last so it sits on top.
-        GameObject tobj = (GameObject)Instantiate(Resources.Load("Vedio", typeof(GameObject)) as GameObject, transform.Find("Acc/Acceleration"));
+        GameObject tobj = Instantiate(Resources.Load("Vedio", typeof(GameObject)) as GameObject, transform.Find("Acc/Acceleration"));
         tobj.transform.localPosition = new Vector3(62, 0f, 0f);
         tobj.transform.SetAsLastSibling();
-        tobj.gameObject.SetActive(true);
+        tobj.SetActive(true);
     }
 
     /// <summary>

@@ -74,7 +74,7 @@ public class ItemHouse : MonoBehaviour
                     t_Upgrade.text = "建造\n" + GameManager.Instance.StringToCurrentcy(price);
                     t_Upgrade.transform.GetChild(0).gameObject.SetActive(false);
 
-                    if (StringMath.isBigger(price.ToString(), GameManager.Instance.totalCoins))
+                    if (StringMath.isBigger(price, GameManager.Instance.totalCoins))
                     {
                         Upgrade.interactable = false;
                     }
@@ -140,7 +140,7 @@ public class ItemHouse : MonoBehaviour
                     t_Upgrade.text = "建造\n" + GameManager.Instance.StringToCurrentcy(price);
                     t_Upgrade.transform.GetChild(0).gameObject.SetActive(false);
 
-                    if (StringMath.isBigger(price.ToString(), GameManager.Instance.totalCoins))
+                    if (StringMath.isBigger(price, GameManager.Instance.totalCoins))
                     {
                         Upgrade.interactable = false;
                     }
@@ -167,7 +167,7 @@ public class ItemHouse : MonoBehaviour
                     t_Upgrade.text = "升级\n" + GameManager.Instance.StringToCurrentcy(price);
                     t_Upgrade.transform.GetChild(0).gameObject.SetActive(false);
 
-                    if (StringMath.isBigger(price.ToString(), GameManager.Instance.totalCoins))
+                    if (StringMath.isBigger(price, GameManager.Instance.totalCoins))
                     {
                         Upgrade.interactable = false;
 
