@@ -178,13 +178,13 @@ public class HouseController : MonoBehaviour
         CreateFloors(true);
     }
 
-    int f;
+    int floorPrefabIndex;
     public void CreateFloors(bool isUnlockNew = false)
     {
         // Cycles through the floor prefabs from the top floor down so that floor styles stay the
         // same as floors are added. Floors must hold at least 3 prefabs for the modulo to stay in
         // range.
-        f = floorCount % 3;
+        floorPrefabIndex = floorCount % 3;
 
         foreach (Transform child in parentFloors.transform)
         {
@@ -196,13 +196,13 @@ public class HouseController : MonoBehaviour
 
         for (int i = 0; i < floorCount; i++)
         {
-            f--;
-            if(f < 0)
+            floorPrefabIndex--;
+            if(floorPrefabIndex < 0)
             {
-                f = Floors.Length - 1;
+                floorPrefabIndex = Floors.Length - 1;
             }
 
-            GameObject temp = Instantiate(Floors[f], parentFloors.transform, false);
+            GameObject temp = Instantiate(Floors[floorPrefabIndex], parentFloors.transform, false);
             Transform childPosition = temp.transform.Find("Houses");
 
             for (int j = 0; j < 4; j++)

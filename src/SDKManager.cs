@@ -74,7 +74,7 @@ public class SDKManager : MonoBehaviour {
     static SDKManager instance = null;
 
     [SerializeField]
-    public SDKType m_SDKType = 0;               //SDK的类型 默认normal
+    public SDKType m_SDKType = SDKType.NORMAL;               //SDK的类型 默认normal
     /// <summary>
     /// 设置是否在cps渠道退出
     /// </summary>
@@ -455,14 +455,14 @@ public class SDKManager : MonoBehaviour {
     {
         if (Hide)
             return;
-        using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jojo = jo.GetStatic<AndroidJavaObject>("currentActivity");
-            if (jojo == null)
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            if (jo == null)
             {
                 return;
             }
-            jojo.Call("showToast", msg);
+            jo.Call("showToast", msg);
         }
     }
     /// <summary>
